@@ -25,7 +25,9 @@ public class GameManager : MonoBehaviour
 	}
 
 	public static void instantiate () {
-
+		if (Instance == null) {
+			new GameObject("GameManager").AddComponent<GameManager>();
+		}
 	}
 
 	/// <summary>

@@ -120,7 +120,9 @@ public class Menu_Ingame : MonoBehaviour
 		}
 	}
 	
-	public static void showBackScreen(int nextScreen = 0)
+	public enum BackScreen_e { level_select }
+	
+	public static void showBackScreen(BackScreen_e nextScreen = 0)
 	{
 		GoogleAnalytics.recordEvent("Exit Screen: " + Menu_LevelSelect.currentLevelID);
 		

@@ -13,8 +13,9 @@ public class PlayConnect : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start (){
-		// Init and event hookup run only if self was already set. Nothing shown in this class
-		// assigns it.
+		self = this;
+		
+		// Init and event hookup run once self is set.
 		if(self != null){
 			PlayGameServices.enableDebugLog(true);
 			PlayGameServices.init("YOUR_CLIENT_ID.apps.googleusercontent.com", true, true, true);
