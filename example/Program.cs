@@ -64,8 +64,9 @@ static class Program
 				break;
 			case "look": Look(); break;
 			case "where":
-				Transform t = Named(arg).transform;
-				Console.WriteLine($"{arg} at {t.position} euler {t.eulerAngles}");
+				var all = Engine.Objects.Where(o => o.name == arg && o.activeInHierarchy).ToList();
+				foreach (var go in all.Count > 0 ? all : new List<GameObject> { Named(arg) })
+					Console.WriteLine($"{arg} at {go.transform.position} euler {go.transform.eulerAngles} {go.renderer?.material?.name}".TrimEnd());
 				break;
 			default: Console.WriteLine("unknown command: " + words[0]); break;
 		}

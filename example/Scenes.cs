@@ -8,8 +8,11 @@ static class Scenes
 {
 	static readonly Texture2D blank = new Texture2D(4, 4);
 
+	const int PlayerLayer = 8, BombLayer = 9;
+
 	public static void Register()
 	{
+		Physics.IgnoreLayerCollision(PlayerLayer, BombLayer);
 		Engine.RegisterScene(0, () => new GameObject("loading").AddComponent<LoadingScript>());
 		Engine.RegisterScene(1, Scene1);
 		Engine.RegisterPrefab("MotorcycleCSM", Plane);
@@ -283,11 +286,11 @@ static class Scenes
 		{
 			Target("target1", new Vector3(6, 0.5f, 20));
 			Target("target2", new Vector3(8, 0.5f, 23));
-			Add<Mover_Forwards>(Target("target3", new Vector3(-6, 0.5f, 35)).gameObject, m => m.forwardSpeed = 0.005f);
+			Add<Mover_Forwards>(Target("target3", new Vector3(-6, 0.5f, 28)).gameObject, m => m.forwardSpeed = 0.005f);
 			Target("hut", new Vector3(-20, 0.5f, 10));
 			targets.targetList = new[] { "target1", "target2", "target3" };
-			Box("noFly", root, new Vector3(0, 10, 43), new Vector3(60, 40, 6), true, "NoFly");
-			Box("obstacle", root, new Vector3(0, 5, 60), new Vector3(40, 10, 1));
+			Box("noFly", root, new Vector3(0, 10, 33), new Vector3(60, 40, 6), true, "NoFly");
+			Box("obstacle", root, new Vector3(0, 5, 42), new Vector3(40, 10, 1));
 		}
 		else if (layout == 'L')
 		{
@@ -363,12 +366,14 @@ static class Scenes
 			m.camTargPos = Obj("camTargPos", body, new Vector3(0, 2, -6));
 			m.camTargPosUP = Obj("camTargPosUP", body, new Vector3(0, 3, -8));
 		});
+		foreach (var part in rig.GetComponentsInChildren<Transform>()) part.gameObject.layer = PlayerLayer;
 		return rig;
 	}
 
 	static GameObject Missile()
 	{
 		var missile = Obj("Missile", null);
+		missile.layer = BombLayer;
 		Add<Rigidbody>(missile, r => r.useGravity = false);
 		Add<BoxCollider>(missile, c => c.size = new Vector3(0.3f, 0.3f, 0.8f));
 		Add<Missile>(missile);

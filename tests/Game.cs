@@ -1,4 +1,7 @@
 using System.Diagnostics;
+using System.Globalization;
+using System.Numerics;
+using System.Text.RegularExpressions;
 using System.Net;
 using System.Net.Sockets;
 
@@ -31,14 +34,27 @@ public static class Game
 		return output;
 	}
 
-	/// <summary>The lines that follow the last "look" marker command's output, as a set.</summary>
 	public static string[] Lines(string output) => output.Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+
+	/// <summary>Runs the frames a few at a time with a look after each, so that short-lived toasts are seen.</summary>
+	public static string Watch(int frames, int step = 10) => string.Concat(Enumerable.Repeat($"frames {step}; look; ", frames / step));
+
+	/// <summary>Each "where NAME" line printed for the name: position and euler angles.</summary>
+	public static List<(Vector3 at, Vector3 euler)> Where(string output, string name) =>
+		Regex.Matches(output, $@"^{name} at \(([-\d.]+), ([-\d.]+), ([-\d.]+)\) euler \(([-\d.]+), ([-\d.]+), ([-\d.]+)\)", RegexOptions.Multiline)
+			.Select(m => (new Vector3(F(m, 1), F(m, 2), F(m, 3)), new Vector3(F(m, 4), F(m, 5), F(m, 6)))).ToList();
+
+	static float F(Match m, int group) => float.Parse(m.Groups[group].Value, CultureInfo.InvariantCulture);
 
 	/// <summary>Choose digital controls on the intro and open the level select.</summary>
 	public const string ToLevelSelect = "frames 45; click digital; frames 2";
 
 	/// <summary>From the level select: open level N's briefing (unlocked first with F6) and load it.</summary>
-	public static string Fly(int level) => $"{ToLevelSelect}; press F6; click {level}; frames 3; press Return; frames 3";
+	public static string Fly(int level, string controls = "digital") =>
+		$"frames 45; click {controls}; frames 2; press F6; click {level}; frames 3; press Return; frames 3";
+
+	/// <summary>After Fly: throttle held and the nose raised, the plane climbs to about 4 m by z 15.</summary>
+	public const string Climb = "frames 50; hold Space; hold DownArrow; frames 20; release DownArrow; frames 150";
 
 	static int ClosedPort()
 	{

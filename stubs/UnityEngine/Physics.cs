@@ -89,6 +89,14 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		static readonly Dictionary<(Collider, Collider), bool> contacts = new Dictionary<(Collider, Collider), bool>();
 		static HashSet<Collider> present = new HashSet<Collider>();
+		static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+
+		/// <summary>The project's layer collision matrix: pairs on these layers send no messages.</summary>
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			if (ignore) ignoredLayers.UnionWith(new[] { (layer1, layer2), (layer2, layer1) });
+			else ignoredLayers.ExceptWith(new[] { (layer1, layer2), (layer2, layer1) });
+		}
 
 		static List<Collider> Colliders() => Engine.objects.Where(o => o.activeInHierarchy)
 			.SelectMany(o => o.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed).ToList();
@@ -175,7 +183,7 @@ namespace UnityEngine
 				{
 					var (a, ra) = moving[i];
 					var (b, rbB) = moving[j];
-					if ((ra == null && rbB == null) || ra == rbB) continue;
+					if ((ra == null && rbB == null) || ra == rbB || ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
 					var key = (a, b);
 					bool overlapping = Touches(a.bounds, b.bounds);
 					bool trigger = a.isTrigger || b.isTrigger;
