@@ -66,7 +66,11 @@ static class Program
 			case "where":
 				var all = Engine.Objects.Where(o => o.name == arg && o.activeInHierarchy).ToList();
 				foreach (var go in all.Count > 0 ? all : new List<GameObject> { Named(arg) })
-					Console.WriteLine($"{arg} at {go.transform.position} euler {go.transform.eulerAngles} {go.renderer?.material?.name}".TrimEnd());
+				{
+					Rect? rect = go.GetComponent<GUIElement>()?.GetScreenRect();
+					Console.WriteLine(($"{arg} at {go.transform.position} euler {go.transform.eulerAngles} {(go.renderer?.enabled == false ? "hidden " : "")}{go.renderer?.material?.name}"
+						+ (rect is Rect r ? $"rect ({r.x:F0}, {r.y:F0}, {r.width:F0}, {r.height:F0})" : "")).TrimEnd());
+				}
 				break;
 			default: Console.WriteLine("unknown command: " + words[0]); break;
 		}

@@ -21,8 +21,8 @@ public class LaunchTests
 		string[] lines = Game.Lines(output);
 		Assert.Contains("menu_instruction: Choose a level", lines);
 		Assert.DoesNotContain("digital", lines);
-		Assert.Contains("1 at (-6.00, 3.00, 0.00) euler (0.00, 0.00, 0.00)", lines);
-		Assert.Contains("undo at (8.00, -4.50, 0.00) euler (0.00, 0.00, 0.00)", lines);
+		Assert.Equal(new Vector3(-6, 3, 0), Game.Where(output, "1").Single().at);
+		Assert.Equal(new Vector3(8, -4.5f, 0), Game.Where(output, "undo").Single().at);
 		Assert.Contains(control, lines);
 		Assert.DoesNotContain(control == "up" ? "joystick" : "up", lines);
 	}
