@@ -151,25 +151,20 @@ static class Scenes
 		GameObject Screen(string name) => Obj(name, ingame, default, false);
 		var guard = Gui("clickGuard", ingame, 0f, 0f, 0f, 0f, false);
 
-		var win = Screen("win");
-		Text("winText", win, 0.4f, 0.85f, "Level Passed!");
-		Button("menu", win, 0.35f, 0.3f, b => b.menuButton = true);
-		Button("next", win, 0.65f, 0.3f, b => b.nextButton = true);
-		var winLast = Screen("winLast");
-		Text("winLastText", winLast, 0.35f, 0.85f, "All levels passed!");
-		Button("menu", winLast, 0.35f, 0.3f, b => b.menuButton = true);
-		Button("next", winLast, 0.65f, 0.3f, b => b.nextButton = true);
-
-		var restartBasic = Screen("restartBasic");
-		var restartText1 = Text("restartText1", restartBasic, 0.4f, 0.85f);
-		var restartText2 = Text("restartText2", restartBasic, 0.4f, 0.85f);
-		Button("menu", restartBasic, 0.35f, 0.3f, b => b.menuButton = true);
-		Button("restart", restartBasic, 0.65f, 0.3f, b => b.restartButton = true);
-
-		var rate = Screen("rateScreen");
-		Text("rateText", rate, 0.35f, 0.85f, "Enjoying the game? Rate it!");
-		Button("yesRate", rate, 0.35f, 0.3f, b => b.yesRateButton = true);
-		Button("noRate", rate, 0.65f, 0.3f, b => b.noRateButton = true);
+		// A screen with a line of text and two buttons, left and right.
+		(GameObject, GUIText) Dialog(string name, string textName, string text, string left, Action<MenuButton> leftRole, string right, Action<MenuButton> rightRole)
+		{
+			var screen = Screen(name);
+			var label = Text(textName, screen, 0.35f, 0.85f, text);
+			Button(left, screen, 0.35f, 0.3f, leftRole);
+			Button(right, screen, 0.65f, 0.3f, rightRole);
+			return (screen, label);
+		}
+		var (win, _) = Dialog("win", "winText", "Level Passed!", "menu", b => b.menuButton = true, "next", b => b.nextButton = true);
+		var (winLast, _) = Dialog("winLast", "winLastText", "All levels passed!", "menu", b => b.menuButton = true, "next", b => b.nextButton = true);
+		var (restartBasic, restartText1) = Dialog("restartBasic", "restartText1", "", "menu", b => b.menuButton = true, "restart", b => b.restartButton = true);
+		var restartText2 = Text("restartText2", restartBasic, 0.35f, 0.85f);
+		var (rate, _) = Dialog("rateScreen", "rateText", "Enjoying the game? Rate it!", "yesRate", b => b.yesRateButton = true, "noRate", b => b.noRateButton = true);
 
 		var brief = Screen("briefScreen");
 		var briefReader = Add<BriefReader>(brief, r =>
@@ -196,10 +191,8 @@ static class Scenes
 		Add<AudioSource>(brief);
 		Button("brief", brief, 0.85f, 0.15f, b => b.briefButton = true);
 
-		var back = Screen("backScreen");
-		Text("backText", back, 0.4f, 0.85f, "Leaving so soon?");
-		Button("continue", back, 0.35f, 0.3f, b => { b.preExit_ContinueButton = true; b.secondCamera = true; });
-		Button("exit", back, 0.65f, 0.3f, b => { b.preExit_ExitButton = true; b.secondCamera = true; });
+		var (back, _) = Dialog("backScreen", "backText", "Leaving so soon?", "continue", b => { b.preExit_ContinueButton = true; b.secondCamera = true; },
+			"exit", b => { b.preExit_ExitButton = true; b.secondCamera = true; });
 		var banner = Button("banner", back, 0.5f, 0.6f, b => { b.preExit_AdButton = true; b.secondCamera = true; });
 		banner.GetComponent<GUITexture>().texture = null;
 		Add<AdvertButton>(banner.gameObject, a => a.adTexture = banner.GetComponent<GUITexture>());

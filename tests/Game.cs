@@ -68,12 +68,14 @@ public static class Game
 	/// <summary>The ad-server stand-in that .ci/run started (ADSERVER_PORT), else one started here for the run.</summary>
 	static int StartAdServer()
 	{
-		if (int.TryParse(Environment.GetEnvironmentVariable("ADSERVER_PORT"), out int running)) return running;
-		int port = ClosedPort();
-		string root = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(root, "stubs", "adserver", "serve.py"))) root = Path.GetDirectoryName(root);
-		var server = Process.Start(new ProcessStartInfo("python3", $"\"{Path.Combine(root, "stubs", "adserver", "serve.py")}\" {port}"));
-		AppDomain.CurrentDomain.ProcessExit += (_, _) => server.Kill();
+		if (!int.TryParse(Environment.GetEnvironmentVariable("ADSERVER_PORT"), out int port))
+		{
+			port = ClosedPort();
+			string root = AppContext.BaseDirectory;
+			while (!File.Exists(Path.Combine(root, "stubs", "adserver", "serve.py"))) root = Path.GetDirectoryName(root);
+			var server = Process.Start(new ProcessStartInfo("python3", $"\"{Path.Combine(root, "stubs", "adserver", "serve.py")}\" {port}"));
+			AppDomain.CurrentDomain.ProcessExit += (_, _) => server.Kill();
+		}
 		for (int i = 0; i < 50; i++)
 		{
 			try

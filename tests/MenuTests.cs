@@ -21,7 +21,7 @@ public class MenuTests
 	[Fact]
 	public void TheBriefingTypesItsTextThenLoadsTheLevel()
 	{
-		string output = Game.Play($"{Game.ToLevelSelect}; click 1; frames 9; look; frames 300; look; press Space; frames 60; look; where targetindicator");
+		string output = Game.Play($"{Game.ToLevelSelect}; click 1; frames 9; look; frames 300; look; press Escape; frames 25; look; click continue; press Space; frames 60; look; where targetindicator");
 		string[] lines = Game.Lines(output);
 		string[] titles = lines.Where(l => l.StartsWith("title: ")).ToArray();
 		Assert.Equal(new[] { "title: Missi", "title: Mission: Strike 1" }, titles.Take(2));
@@ -29,6 +29,8 @@ public class MenuTests
 		Assert.Contains("description: Enemy supply trucks are parked beside the runway. Climb, then", lines);
 		Assert.Contains("descriptionShadow: Enemy supply trucks are parked beside the runway. Climb, then", lines);
 		Assert.Single(Regex.Matches(output, "AdMob: interstitial shown"));
+		Assert.Contains("GoogleAnalytics: Exit Screen: 0", output);
+		Assert.Contains("GoogleAnalytics: ExitMenu: Level Continued: 0", output);
 		Assert.Contains("GoogleAnalytics: Num Plays: 1", output);
 		Assert.Contains("phoneText: Targets: 0/3", lines);
 		foreach (string shown in new[] { "up", "down", "left", "right", "throttle", "brake", "indicator_4", "bombCount: x5" })
