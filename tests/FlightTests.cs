@@ -36,7 +36,7 @@ public class FlightTests
 	[Fact]
 	public void ABombHomesOnTheTargetsBelowAndTheMeterRefills()
 	{
-		string output = Game.Play($"{Game.Fly(1)}; {Game.Climb}; look; press T; frames 20; where radarsphere; {Game.Watch(130)}; where radarsphere; press T; {Game.Watch(200)}");
+		string output = Game.Play($"{Game.Fly(1)}; {Game.Climb}; look; press T; frames 20; where radarsphere; {Game.Watch(130)}; where radarsphere; where groundfire; press T; {Game.Watch(200)}; where target3; frames 20; where target3");
 		Assert.Contains("GoogleAnalytics: Num Plays: 1", output);
 		Assert.Contains("toast1: Tap the bomb icon to deploy payload!", output);
 		Assert.Contains("arrow", Game.Lines(output));
@@ -48,7 +48,10 @@ public class FlightTests
 		string[] dots = Game.Lines(output).Where(l => l.StartsWith("radarsphere")).Select(l => l.Split(' ').Last()).ToArray();
 		Assert.Equal(new[] { "red", "yellow", "yellow", "yellow", "white" }, dots.Take(5));
 		Assert.Equal(new[] { "red", "yellow" }, dots.Skip(5));
+		Assert.Equal(2, Game.Where(output, "groundfire").Select(f => f.at).Distinct().Count());
 		Assert.Contains("toast1: 1 target destroyed!", output);
+		var mover = Game.Where(output, "target3");
+		Assert.Equal(mover[0].at, mover[1].at);
 		Assert.Contains("GoogleAnalytics: Level Passed: 1", output);
 		Assert.Contains("winText: Level Passed!", output);
 	}

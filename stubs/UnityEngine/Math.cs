@@ -44,7 +44,6 @@ namespace UnityEngine
 		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.N / d);
 
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.N * b.N);
-		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(Num.Vector3.Cross(a.N, b.N));
 		public static float Angle(Vector3 a, Vector3 b)
 		{
 			float d = a.magnitude * b.magnitude;
@@ -129,7 +128,6 @@ namespace UnityEngine
 		static readonly System.Random rng = new System.Random();
 		public static float value => (float)rng.NextDouble();
 		public static int Range(int min, int max) => min >= max ? min : rng.Next(min, max);
-		public static float Range(float min, float max) => min + value * (max - min);
 	}
 
 	public struct Rect

@@ -74,14 +74,11 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public float distance;
-		public Vector3 point;
-		public Transform transform => collider.transform;
 	}
 
 	public class Collision
 	{
 		public Collider collider;
-		public GameObject gameObject => collider.gameObject;
 	}
 
 	public static class Physics
@@ -138,7 +135,7 @@ namespace UnityEngine
 				}
 				if (miss || near > far || near < 0f || near > best) continue;
 				best = near;
-				hit = new RaycastHit { collider = c, distance = near, point = origin + d * near };
+				hit = new RaycastHit { collider = c, distance = near };
 			}
 			return hit.collider != null;
 		}
