@@ -2,6 +2,7 @@
 // Resources prefabs would hold, built as the engine loads them, with the scripts' inspector fields set.
 // Missing art is a blank placeholder.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 static class Scenes
@@ -273,22 +274,24 @@ static class Scenes
 		Add<Fire>(Mesh("fire", root, new Vector3(20, 0, 20)));
 		char layout = Layout(n);
 		var targets = Add<TargetScript>(root);
-		targets.targetList = new string[0];
-		Explodable Target(string name, Vector3 position) => Add<Explodable>(Box(name, root, position, new Vector3(2, 1, 2)));
+		var marked = new List<string>();
+		Explodable Target(string name, Vector3 position, bool isMarked = true)
+		{
+			if (isMarked) marked.Add(name);
+			return Add<Explodable>(Box(name, root, position, new Vector3(2, 1, 2)));
+		}
 		if (layout == 'T')
 		{
 			Target("target1", new Vector3(6, 0.5f, 20));
 			Target("target2", new Vector3(8, 0.5f, 23));
 			Add<Mover_Forwards>(Target("target3", new Vector3(-6, 0.5f, 28)).gameObject, m => m.forwardSpeed = 0.005f);
-			Target("hut", new Vector3(-20, 0.5f, 10));
-			targets.targetList = new[] { "target1", "target2", "target3" };
+			Target("hut", new Vector3(-20, 0.5f, 10), false);
 			Box("noFly", root, new Vector3(0, 10, 33), new Vector3(60, 40, 6), true, "NoFly");
 			Box("obstacle", root, new Vector3(0, 5, 42), new Vector3(40, 10, 1));
 		}
 		else if (layout == 'L')
 		{
 			Target("target1", new Vector3(6, 0.5f, 20));
-			targets.targetList = new[] { "target1" };
 			targets.needsLanding = true;
 		}
 		else if (layout == 'N')
@@ -299,7 +302,6 @@ static class Scenes
 		else if (layout == 'O')
 		{
 			Target("tower", new Vector3(0, 60, 30));
-			targets.targetList = new[] { "tower" };
 		}
 		else
 		{
@@ -307,6 +309,7 @@ static class Scenes
 			Ring(root, 1, 12f);
 			Ring(root, 2, 24f).isLast = true;
 		}
+		targets.targetList = marked.ToArray();
 		return root;
 	}
 

@@ -46,12 +46,12 @@ public static class Game
 
 	static float F(Match m, int group) => float.Parse(m.Groups[group].Value, CultureInfo.InvariantCulture);
 
-	/// <summary>Choose digital controls on the intro and open the level select.</summary>
-	public const string ToLevelSelect = "frames 45; click digital; frames 2";
+	/// <summary>Choose the controls on the intro and open the level select.</summary>
+	public static string ToLevelSelect(string controls = "digital") => $"frames 45; click {controls}; frames 2";
 
 	/// <summary>From the level select: open level N's briefing (unlocked first with F6) and load it.</summary>
 	public static string Fly(int level, string controls = "digital") =>
-		$"frames 45; click {controls}; frames 2; press F6; click {level}; frames 3; press Return; frames 3";
+		$"{ToLevelSelect(controls)}; press F6; click {level}; frames 3; press Return; frames 3";
 
 	/// <summary>After Fly: throttle held and the nose raised, the plane climbs to about 4 m by z 15.</summary>
 	public const string Climb = "frames 50; hold Space; hold DownArrow; frames 20; release DownArrow; frames 150";

@@ -5,13 +5,13 @@ public class MenuTests
 	[Fact]
 	public void TheLevelSelectOpensUnlockedTilesOnly()
 	{
-		string output = Game.Play($"{Game.ToLevelSelect}; where 1; where 2; click 2; frames 3; look; click undo; frames 3; look");
+		string output = Game.Play($"{Game.ToLevelSelect()}; where 1; where 2; click 2; frames 3; look; click undo; frames 3; look");
 		Assert.True(Hidden(output, "1") && !Hidden(output, "2"), "a fresh install unlocks level 1 only");
 		Assert.DoesNotContain("brief", Game.Lines(output));
 		Assert.Contains("GoogleAnalytics: Level Select", output);
 		Assert.Equal(1, Game.Lines(output).Count(l => l == "digital"));
 
-		output = Game.Play($"{Game.ToLevelSelect}; press F6; where 20; press Escape; frames 3; look; click continue; frames 25; click continue; frames 2; click 1; frames 3; look");
+		output = Game.Play($"{Game.ToLevelSelect()}; press F6; where 20; press Escape; frames 3; look; click continue; frames 25; click continue; frames 2; click 1; frames 3; look");
 		Assert.True(Hidden(output, "20"), "F6 unlocks every level");
 		Assert.Contains("GoogleAnalytics: Exit Screen: 0", output);
 		Assert.Contains("continue", Game.Lines(output));
@@ -21,7 +21,7 @@ public class MenuTests
 	[Fact]
 	public void TheBriefingTypesItsTextThenLoadsTheLevel()
 	{
-		string output = Game.Play($"{Game.ToLevelSelect}; click 1; frames 9; look; frames 300; look; press Escape; frames 25; look; click continue; press Space; frames 60; look; where targetindicator");
+		string output = Game.Play($"{Game.ToLevelSelect()}; click 1; frames 9; look; frames 300; look; press Escape; frames 25; look; click continue; press Space; frames 60; look; where targetindicator");
 		string[] lines = Game.Lines(output);
 		string[] titles = lines.Where(l => l.StartsWith("title: ")).ToArray();
 		Assert.Equal(new[] { "title: Missi", "title: Mission: Strike 1" }, titles.Take(2));
@@ -47,7 +47,7 @@ public class MenuTests
 		Assert.Contains("title: Mission: Strike and Land 3", output);
 		Assert.Equal(2, Regex.Matches(output, "AdMob: interstitial shown").Count);
 
-		output = Game.Play($"{Game.ToLevelSelect}; where 3; where 4", folder);
+		output = Game.Play($"{Game.ToLevelSelect()}; where 3; where 4", folder);
 		Assert.True(Hidden(output, "3") && !Hidden(output, "4"), "level 3 is unlocked, level 4 is not");
 
 		output = Game.Play($"{Game.Fly(2)}; frames 525; click menu; frames 3; click 1; frames 3; look", folder);

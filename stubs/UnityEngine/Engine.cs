@@ -30,7 +30,7 @@ namespace UnityEngine
 		public static void RegisterPrefab(string name, Func<GameObject> build) => prefabs[name] = new GameObject(name, build);
 
 		/// <summary>Builds what is made inside the call as one scene or prefab: Awake runs after the whole of it.</summary>
-		public static T Build<T>(Func<T> make)
+		internal static T Build<T>(Func<T> make)
 		{
 			building++;
 			T result;
@@ -151,7 +151,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Advances a coroutine by one step; false when it has ended.</summary>
-		internal static bool Step(MonoBehaviour owner, IEnumerator routine)
+		internal static bool Step(IEnumerator routine)
 		{
 			if (routine.Current is WWW www && !www.isDone) return true;
 			try
@@ -175,7 +175,7 @@ namespace UnityEngine
 		static void Each(string message)
 		{
 			foreach (var mb in Live())
-				if (mb.started && mb.enabled && mb.gameObject.activeInHierarchy) Send(mb, message);
+				if (mb.started) Send(mb, message);
 		}
 
 		/// <summary>One frame: Start, FixedUpdate and the physics step, Update, coroutines, LateUpdate, then destruction and level loads.</summary>
@@ -204,7 +204,7 @@ namespace UnityEngine
 			Each("Update");
 			foreach (var mb in Live())
 				foreach (var routine in mb.coroutines.ToArray())
-					if (!Step(mb, routine)) mb.coroutines.Remove(routine);
+					if (!Step(routine)) mb.coroutines.Remove(routine);
 			Each("LateUpdate");
 			foreach (var d in doomed.ToArray())
 				if (d.time <= Time.time)

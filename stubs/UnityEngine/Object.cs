@@ -128,7 +128,7 @@ namespace UnityEngine
 		public void StartCoroutine(IEnumerator routine)
 		{
 			// As in Unity, the routine runs at once up to its first yield.
-			if (Engine.Step(this, routine)) coroutines.Add(routine);
+			if (Engine.Step(routine)) coroutines.Add(routine);
 		}
 	}
 

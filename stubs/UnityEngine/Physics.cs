@@ -89,11 +89,7 @@ namespace UnityEngine
 		static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
 
 		/// <summary>The project's layer collision matrix: pairs on these layers send no messages.</summary>
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-		{
-			if (ignore) ignoredLayers.UnionWith(new[] { (layer1, layer2), (layer2, layer1) });
-			else ignoredLayers.ExceptWith(new[] { (layer1, layer2), (layer2, layer1) });
-		}
+		public static void IgnoreLayerCollision(int layer1, int layer2) => ignoredLayers.UnionWith(new[] { (layer1, layer2), (layer2, layer1) });
 
 		static List<Collider> Colliders() => Engine.objects.Where(o => o.activeInHierarchy)
 			.SelectMany(o => o.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed).ToList();
@@ -112,24 +108,22 @@ namespace UnityEngine
 		{
 			hit = default;
 			Vector3 d = direction.normalized;
+			float[] o = { origin.x, origin.y, origin.z }, v = { d.x, d.y, d.z };
 			float best = max;
 			foreach (var c in Colliders())
 			{
 				Bounds b = c.bounds;
+				float[] lo = { b.min.x, b.min.y, b.min.z }, hi = { b.max.x, b.max.y, b.max.z };
 				float near = float.NegativeInfinity, far = float.PositiveInfinity;
 				bool miss = false;
 				for (int axis = 0; axis < 3 && !miss; axis++)
 				{
-					float o = axis == 0 ? origin.x : axis == 1 ? origin.y : origin.z;
-					float v = axis == 0 ? d.x : axis == 1 ? d.y : d.z;
-					float lo = axis == 0 ? b.min.x : axis == 1 ? b.min.y : b.min.z;
-					float hi = axis == 0 ? b.max.x : axis == 1 ? b.max.y : b.max.z;
-					if (Math.Abs(v) < 1e-9f)
+					if (Math.Abs(v[axis]) < 1e-9f)
 					{
-						miss = o < lo || o > hi;
+						miss = o[axis] < lo[axis] || o[axis] > hi[axis];
 						continue;
 					}
-					float t1 = (lo - o) / v, t2 = (hi - o) / v;
+					float t1 = (lo[axis] - o[axis]) / v[axis], t2 = (hi[axis] - o[axis]) / v[axis];
 					near = Math.Max(near, Math.Min(t1, t2));
 					far = Math.Min(far, Math.Max(t1, t2));
 				}
