@@ -361,6 +361,7 @@ static class Scenes
 			m.trail2 = Obj("trail2", body, new Vector3(2, 0, 0));
 			m.camTargPos = Obj("camTargPos", body, new Vector3(0, 2, -6));
 			m.camTargPosUP = Obj("camTargPosUP", body, new Vector3(0, 3, -8));
+			m.projector = Obj("projector", body);
 		});
 		foreach (var part in rig.GetComponentsInChildren<Transform>()) part.gameObject.layer = PlayerLayer;
 		return rig;

@@ -2,8 +2,9 @@
  * Static wrapper around the Prime31 AdMob Android plugin for banners and interstitials. init
  * starts the plugin once and requests the first interstitial; the first plugin call after init
  * also registers event handlers, which clear the waiting flags when ads arrive and request a fresh
- * interstitial whenever one is dismissed. showLargeAd shows an interstitial only once none is
- * pending, and Persistent.disableAds blocks both new interstitial requests and showing.
+ * interstitial whenever one is dismissed or fails to arrive. showLargeAd shows an interstitial
+ * only once none is pending, and Persistent.disableAds blocks both new interstitial requests and
+ * showing.
  */
 using UnityEngine;
 
@@ -75,6 +76,7 @@ public class AdHandler {
 	
 	static void HandleAdMobAndroidManagerinterstitialFailedToReceiveAdEvent (string obj)
 	{
+		requestInterstitial(true);
 	}
 	
 	static void HandleAdMobAndroidManagerinterstitialDismissingScreenEvent ()

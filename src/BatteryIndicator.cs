@@ -62,6 +62,7 @@ public class BatteryIndicator : MonoBehaviour {
 	public static void setValue (int inValue) {
 		batteryValue = inValue;
 		updateValues ();
+		lastBatteryValue = batteryValue;
 	}
 	
 	public static void flashArrow () {

@@ -132,9 +132,9 @@ public class Explodable : MonoBehaviour {
 		int count = 0;
 		foreach(Explodable e in list) {
 			float dist = (new Vector3(inPoint.x - e.transform.position.x, inPoint.y - e.transform.position.y, inPoint.z - e.transform.position.z)).magnitude;
-			// The radius is compared to a plain distance; every object inside explodes, but only
-			// those with isTarget set are counted.
-			if(dist < Missile.explosionRadiusSqr) {
+			// The radius is compared to a plain distance; every object inside that has not already
+			// exploded explodes, but only those with isTarget set are counted.
+			if(dist < Missile.explosionRadiusSqr && !e.exploded) {
 				if(e.isTarget)
 					count++;
 				e.explode();

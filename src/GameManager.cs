@@ -53,6 +53,7 @@ public class GameManager : MonoBehaviour
 		WWW wwwJSON = new WWW(preCloseUrl);
 		yield return wwwJSON;
 		SimpleJSON.JSONNode rootNode = SimpleJSON.JSON.Parse(wwwJSON.text);
+		wwwJSON.Dispose();
 		foreach (SimpleJSON.JSONNode node in rootNode["slots"].AsArray) {
 			string slotid = node["slotid"];
 			// The last character of slotid must be a digit from 0 to 3, e.g. an id ending in 2
@@ -68,7 +69,6 @@ public class GameManager : MonoBehaviour
 				preBannerImageURL[bannerID] = preBannerImageURL[bannerID].Substring(0, queryIndex);
 			}
 		}
-		wwwJSON.Dispose();
 		// Only indices 1 to 3 are downloaded, one after another; index 0 can hold a link but never
 		// gets a texture.
 		for (int i = 1; i <= 3; i++) {

@@ -76,6 +76,9 @@ public class IASConnect : MonoBehaviour {
 	private static void downloadJSON () {
 		if (!Persistent.disableIAS && !initialised) {
 			
+			if (jsonWWW != null) {
+				jsonWWW.Dispose();
+			}
 			jsonWWW = new WWW("http://adserver.example/ad/24.json");
 			
 			initialised = true;
@@ -158,9 +161,9 @@ public class IASConnect : MonoBehaviour {
 			}
 		}
 		
-		// A query made while the listing is still outstanding drops the pending request and starts
-		// a new one, so a slow listing restarts on every query.
-		if (initialised && waitingForJSON) {
+		// A query made before the listing was ever requested starts it; a request still
+		// outstanding is left to finish.
+		if (!initialised) {
 			reset();
 		}
 		

@@ -80,7 +80,7 @@ public class Missile : MonoBehaviour {
 			}
 			
 			// if missile falls off level, it will explode
-			if (transform.position.y < -0.5f) {
+			if (transform.position.y < -0.5f && !exploded) {
 				explode();
 			}
 		}
@@ -115,7 +115,7 @@ public class Missile : MonoBehaviour {
 			rigidbody.velocity = Vector3.zero;
 			rigidbody.angularVelocity = Vector3.zero;
 			
-			if (target != null)	{
+			if (target != null && !target.exploded)	{
 				target.explode();
 			}
 			

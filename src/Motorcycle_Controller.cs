@@ -208,7 +208,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 								if(hit2.collider.gameObject == Persistent.self.pointerThing){
 									return true;
 								}
-								if(hit2.collider.gameObject == BatteryIndicator.self.gameObject){
+								if(BatteryIndicator.self != null && hit2.collider.gameObject == BatteryIndicator.self.gameObject){
 									return true;
 								}	
 							}
@@ -222,7 +222,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 	
 	void Update(){
 		if(projector){
-			projector.transform.eulerAngles = new Vector3(90f, body.transform.rotation.y, 0f);
+			projector.transform.eulerAngles = new Vector3(90f, body.transform.eulerAngles.y, 0f);
 		}
 		
 		// A bomb can only be dropped in the air, with the meter full (missileTimer counts up to
@@ -704,10 +704,10 @@ string scoreString = string.Empty;
 		if(!ControlHandler.leftDown && !ControlHandler.rightDown && !ControlHandler.upDown && !ControlHandler.downDown){
 			if(roll < -2f || roll > 2f){
 				float mod = (roll / 180f);
-				if(mod < 0f && mod > -0.2f){
+				if(mod < 0f && mod > -0.1f){
 					mod = -0.1f;
 				}
-				if(mod > 0f && mod < 0.2f){
+				if(mod > 0f && mod < 0.1f){
 					mod = 0.1f;
 				}
 				

@@ -118,10 +118,8 @@ public class Radar : MonoBehaviour {
 		// Unknown targets are ignored, so calling this twice for the same target does nothing the
 		// second time.
 		if (index > -1)	{
-			Explodable yep = targetList[index];
 			GUITexture texyep = texes[index];
-			Destroy(yep);
-			Destroy(texyep);
+			Destroy(texyep.gameObject);
 			targetList.RemoveAt(index);
 			texes.RemoveAt(index);
 		}

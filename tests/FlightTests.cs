@@ -6,12 +6,14 @@ public class FlightTests
 	public void ThePlaneIsHeldThenFliesAndAnswersTheKeys()
 	{
 		string output = Game.Play($"{Game.Fly(1)}; frames 30; where plane; frames 100; where plane; hold Space; frames 100; where plane; release Space; "
-			+ "hold RightArrow; frames 30; where plane; release RightArrow; frames 150; where plane");
+			+ "hold RightArrow; frames 30; where plane; where projector; release RightArrow; frames 150; where plane");
 		var at = Game.Where(output, "plane");
 		Assert.Equal(0f, at[0].at.Z, 2);
 		float coasting = at[1].at.Z - at[0].at.Z, throttled = at[2].at.Z - at[1].at.Z;
 		Assert.True(coasting > 1f && throttled > coasting, output);
 		Assert.True(Roll(at[3].euler) < -10f, "right arrow rolls right: " + at[3].euler);
+		Assert.True(at[3].euler.Y > 5f, "and turns right: " + at[3].euler);
+		Assert.Equal(at[3].euler.Y, Game.Where(output, "projector").Single().euler.Y, 1);
 		Assert.True(Math.Abs(Roll(at[4].euler)) < Math.Abs(Roll(at[3].euler)) / 2, "no input rolls back toward level: " + at[4].euler);
 	}
 
@@ -48,7 +50,7 @@ public class FlightTests
 		string[] dots = Game.Lines(output).Where(l => l.StartsWith("radarsphere")).Select(l => l.Split(' ').Last()).ToArray();
 		Assert.Equal(new[] { "red", "yellow", "yellow", "yellow", "white" }, dots.Take(5));
 		Assert.Equal(new[] { "red", "yellow" }, dots.Skip(5));
-		Assert.Equal(2, Game.Where(output, "groundfire").Select(f => f.at).Distinct().Count());
+		Assert.Equal(2, Game.Where(output, "groundfire").Count);
 		Assert.Contains("toast1: 1 target destroyed!", output);
 		var mover = Game.Where(output, "target3");
 		Assert.Equal(mover[0].at, mover[1].at);
