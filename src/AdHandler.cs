@@ -91,9 +91,9 @@ public class AdHandler {
 		// Screen diagonal in inches, truncated to two decimals; e.g. 1080x1920 at 480 dpi gives
 		// 2.25 and 4, so 4.58 and a phone, while 1200x1920 at 240 dpi gives 9.43 and a tablet. A
 		// dpi of 0 with a nonzero resolution makes the result infinite, which counts as a tablet.
-		float inchessqrd = Mathf.Floor( Mathf.Sqrt(Mathf.Pow(width/dpi, 2) + Mathf.Pow(height/dpi, 2)) * 100) / 100;
+		float diagonalInches = Mathf.Floor( Mathf.Sqrt(Mathf.Pow(width/dpi, 2) + Mathf.Pow(height/dpi, 2)) * 100) / 100;
 		
-		return inchessqrd > 5;
+		return diagonalInches > 5;
 	}
 	
 	// Shows an advert in the top right corner of the screen

@@ -17,9 +17,9 @@ public class Explodable : MonoBehaviour {
 	public static List<Explodable> list = new List<Explodable>();
 	
 	/// <summary>
-	/// Compared against plain distances, not squared ones, so it acts as a 100-unit radius.
+	/// The targeting radius, in units.
 	/// </summary>
-	public static float targetingDistSqr = 100;
+	public static float targetingDist = 100;
 	
 	public bool exploded;
 	public bool targeted_by_missile;
@@ -96,7 +96,7 @@ public class Explodable : MonoBehaviour {
 				flatDist = (inObj.transform.position - a.transform.position).magnitude;
 			}
 			
-			if(angle < 30 && !a.exploded && !a.targeted_by_missile && flatDist < targetingDistSqr) {
+			if(angle < 30 && !a.exploded && !a.targeted_by_missile && flatDist < targetingDist) {
 				newList.Add(a);
 			}
 		}
@@ -116,7 +116,7 @@ public class Explodable : MonoBehaviour {
 				if(dis < minDist || minDist == 0) {
 					// Example: with inObj at y 50, a target at y 10 and 40 units away horizontally
 					// qualifies, but one at y 60 is skipped.
-					if(e.transform.position.y < inObj.transform.position.y && dis < targetingDistSqr) {
+					if(e.transform.position.y < inObj.transform.position.y && dis < targetingDist) {
 						minDist = dis;
 						returnValue = e;
 					}
@@ -132,9 +132,9 @@ public class Explodable : MonoBehaviour {
 		int count = 0;
 		foreach(Explodable e in list) {
 			float dist = (new Vector3(inPoint.x - e.transform.position.x, inPoint.y - e.transform.position.y, inPoint.z - e.transform.position.z)).magnitude;
-			// The radius is compared to a plain distance; every object inside that has not already
-			// exploded explodes, but only those with isTarget set are counted.
-			if(dist < Missile.explosionRadiusSqr && !e.exploded) {
+			// Every object inside the radius that has not already exploded explodes, but only those
+			// with isTarget set are counted.
+			if(dist < Missile.explosionRadius && !e.exploded) {
 				if(e.isTarget)
 					count++;
 				e.explode();

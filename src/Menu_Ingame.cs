@@ -150,12 +150,12 @@ public class Menu_Ingame : MonoBehaviour
 			crashReason = "Blew yourself up!";
 		}
 		
-		if(Persistent.crash_reason == Persistent.CRAASH_REASON_OUT_OF_MISSILES)
+		if(Persistent.crash_reason == Persistent.CRASH_REASON_OUT_OF_MISSILES)
 		{
 			crashReason = "Out of missiles!";
 		}
 		
-		if(Persistent.crash_reason == Persistent.CRAASH_REASON_OOB)
+		if(Persistent.crash_reason == Persistent.CRASH_REASON_OOB)
 		{
 			crashReason = "Shot down!";
 		}

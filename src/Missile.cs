@@ -12,12 +12,8 @@ public class Missile : MonoBehaviour {
 	public Explodable target;	// target that this missile is tracking
 	public bool exploded;
 	
-	/// <summary>
-	/// Despite the name, this is compared against a plain distance, not a squared one, so 4 means 4
-	/// units.
-	/// </summary>
-	public static float triggerRadiusSqr = 4f;	// once this close, explodes
-	public static float explosionRadiusSqr = 10f;	// if the player is inside this radius, explodes the player
+	public static float triggerRadius = 4f;	// once this close, explodes
+	public static float explosionRadius = 10f;	// everything inside this radius explodes
 	// for creating a sound when the missile explodes
 	private AudioSource boomSC;
 	public AudioClip boomClip;
@@ -68,13 +64,13 @@ public class Missile : MonoBehaviour {
 				// step at a 0.02 s step, so it curves in rather than snapping.
 				transform.rotation = Quaternion.Slerp(transform.rotation, toRot, Time.fixedDeltaTime*4f);
 				
-				float sqrMag = new Vector3(
+				float dist = new Vector3(
 					transform.position.x-target.transform.position.x,
 					transform.position.y-target.transform.position.y,
 					transform.position.z-target.transform.position.z
 				).magnitude;
 				
-				if (sqrMag < triggerRadiusSqr)	{
+				if (dist < triggerRadius)	{
 					explode();
 				}
 			}

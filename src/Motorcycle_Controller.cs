@@ -417,7 +417,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 					noFlyTimer --;
 					
 					if(noFlyTimer == -1){
-						Persistent.crash_reason = Persistent.CRAASH_REASON_OOB;
+						Persistent.crash_reason = Persistent.CRASH_REASON_OOB;
 						BodyTrigger.currentTrigger.doCrash();
 					}
 				}
@@ -463,7 +463,7 @@ string scoreString = string.Empty;
 						}
 						
 					}else if(numMissiles == 0 && Missile.missiles_exploded == 5){
-						Persistent.crash_reason = Persistent.CRAASH_REASON_OUT_OF_MISSILES;
+						Persistent.crash_reason = Persistent.CRASH_REASON_OUT_OF_MISSILES;
 						BodyTrigger.currentTrigger.doCrash();
 					}
 				}

@@ -8,7 +8,7 @@ public class PlayConnect : MonoBehaviour {
 	public static PlayConnect self = null;
 	
 	static bool leaderboards_when_authenticated = false;
-	static bool submit_when_authenitcated = false;
+	static bool submit_when_authenticated = false;
 	static float scoreCache;
 	
 	// Use this for initialization
@@ -58,8 +58,8 @@ public class PlayConnect : MonoBehaviour {
 				showLeaderboard();
 			}
 			
-			if(submit_when_authenitcated &&  PlayGameServices.isSignedIn()){
-				submit_when_authenitcated = false;
+			if(submit_when_authenticated &&  PlayGameServices.isSignedIn()){
+				submit_when_authenticated = false;
 				sub_shareScore(scoreCache);
 			}
 		
@@ -77,7 +77,7 @@ public class PlayConnect : MonoBehaviour {
 			sub_shareScore(inVal);
 		}else{
 			scoreCache = inVal;
-			submit_when_authenitcated = true;
+			submit_when_authenticated = true;
 			
 			PlayGameServices.authenticate();
 		}

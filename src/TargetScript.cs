@@ -56,8 +56,8 @@ public class TargetScript : MonoBehaviour {
 	public static int getNumDestroyedTargets()	{
 		int toReturn = 0;
 		if (self != null && self.explodeList != null)	{
-			foreach (Explodable eyup in self.explodeList)
-				if (eyup.exploded)
+			foreach (Explodable target in self.explodeList)
+				if (target.exploded)
 					toReturn ++;
 		}
 		
