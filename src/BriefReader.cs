@@ -111,7 +111,7 @@ public class BriefReader : MonoBehaviour {
 				// Blocks a new Escape press for 20 typing ticks, which is 40 fixed steps since
 				// ticks fall on every second step.
 				ignoreEscapeCount = 20;
-				Menu_Ingame.showBackScreen(0);
+				Menu_Ingame.showBackScreen(Menu_Ingame.BackScreen_e.level_select);
 			}
 			escWasDown = false;
 		}

@@ -31,8 +31,8 @@ public class CameraFollow2D : MonoBehaviour {
 	private void Awake () {
 		// Awake runs on duplicates too, before their Start destroys them, so startPos and
 		// startAngle end up holding the pose of the most recently loaded copy.
-		startPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-		startAngle = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, transform.localEulerAngles.z);
+		startPos = transform.position;
+		startAngle = transform.localEulerAngles;
 	
 		targX = startPos.x;
 		targY = startPos.y;
@@ -95,7 +95,7 @@ public class CameraFollow2D : MonoBehaviour {
 	
 	public static void setCamPos () {
 		if (self != null) {
-			self.gameObject.transform.position = new Vector3(startPos.x, startPos.y, startPos.z);
+			self.gameObject.transform.position = startPos;
 			self.gameObject.transform.localEulerAngles = startAngle;
 	
 			targX = startPos.x;

@@ -15,7 +15,7 @@ public class Coin : MonoBehaviour
 	// Use this for initialization
 	void Awake () 
 	{
-		startPos = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
+		startPos = transform.localPosition;
 		myChild = transform;
 	}
 	

@@ -131,7 +131,7 @@ public class Explodable : MonoBehaviour {
 	public static void explosionAt(Vector3 inPoint) {
 		int count = 0;
 		foreach(Explodable e in list) {
-			float dist = (new Vector3(inPoint.x - e.transform.position.x, inPoint.y - e.transform.position.y, inPoint.z - e.transform.position.z)).magnitude;
+			float dist = (inPoint - e.transform.position).magnitude;
 			// Every object inside the radius that has not already exploded explodes, but only those
 			// with isTarget set are counted.
 			if(dist < Missile.explosionRadius && !e.exploded) {

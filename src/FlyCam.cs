@@ -20,9 +20,8 @@ public class FlyCam : MonoBehaviour {
 		if ( WaypointCam.waypoints.Length > 0 ) {
 			// Expressed in this object's local space, so its magnitude is the distance to the
 			// waypoint.
-			Vector3 Target = transform.InverseTransformPoint(new Vector3(WaypointCam.waypoints[currentWaypoint].position.x,WaypointCam.waypoints[currentWaypoint].position.y, WaypointCam.waypoints[currentWaypoint].position.z));
-			Vector3 _direction = new Vector3(WaypointCam.waypoints[currentWaypoint].position.x,WaypointCam.waypoints[currentWaypoint].position.y,WaypointCam.waypoints[currentWaypoint].position.z );
-			Quaternion _lookRotation = Quaternion.LookRotation( (_direction - transform.position ));
+			Vector3 Target = transform.InverseTransformPoint(WaypointCam.waypoints[currentWaypoint].position);
+			Quaternion _lookRotation = Quaternion.LookRotation(WaypointCam.waypoints[currentWaypoint].position - transform.position);
 			
 			// Turns only a fraction of the remaining angle each frame; with rotateSpeed 1 at 60
 			// fps that is about a sixtieth.

@@ -100,7 +100,7 @@ public class MenuButton : MonoBehaviour
 		{
 			foreach(Touch touch in Input.touches)
 			{
-				if(((GUIElement) GetComponent<GUITexture>()).HitTest(touch.position))
+				if(GetComponent<GUITexture>().HitTest(touch.position))
 				{
 					return true;
 				}
@@ -108,7 +108,7 @@ public class MenuButton : MonoBehaviour
 		}
 		else
 		{
-			return ((GUIElement) GetComponent<GUITexture>()).HitTest(Input.mousePosition);
+			return GetComponent<GUITexture>().HitTest(Input.mousePosition);
 		}
 	
 		return false;
@@ -151,7 +151,7 @@ public class MenuButton : MonoBehaviour
 				
 				foreach(Touch touch in Input.touches)
 				{
-					if(((GUIElement) GetComponent<GUITexture>()).HitTest(touch.position))
+					if(GetComponent<GUITexture>().HitTest(touch.position))
 					{
 						areAllOutIt = false;
 					}
@@ -183,7 +183,7 @@ public class MenuButton : MonoBehaviour
 			}
 			else
 			{
-				if(((GUIElement) GetComponent<GUITexture>()).HitTest(Input.mousePosition))
+				if(GetComponent<GUITexture>().HitTest(Input.mousePosition))
 				{
 					// Mouse: both the down and the up must happen over the button, and moving off
 					// it cancels.
@@ -213,7 +213,7 @@ public class MenuButton : MonoBehaviour
 			// back here.
 			if(wasDownInside)
 			{
-				transform.localScale = startSize + new Vector3(0.01f,0.01f,0.01f);;
+				transform.localScale = startSize + new Vector3(0.01f,0.01f,0.01f);
 			}
 			else
 			{

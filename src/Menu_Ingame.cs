@@ -122,7 +122,7 @@ public class Menu_Ingame : MonoBehaviour
 	
 	public enum BackScreen_e { level_select }
 	
-	public static void showBackScreen(BackScreen_e nextScreen = 0)
+	public static void showBackScreen(BackScreen_e nextScreen = BackScreen_e.level_select)
 	{
 		GoogleAnalytics.recordEvent("Exit Screen: " + Menu_LevelSelect.currentLevelID);
 		

@@ -78,7 +78,7 @@ public class Menu_Intro : MonoBehaviour
 			// Only an Escape press that began while this screen was running opens the exit screen.
 			if(escWasDown)
 			{
-				Menu_Ingame.showBackScreen(0);
+				Menu_Ingame.showBackScreen(Menu_Ingame.BackScreen_e.level_select);
 			}
 			
 			escWasDown = false;

@@ -355,7 +355,7 @@ public class Menu_LevelSelect : MonoBehaviour {
 		playing = true;
 		loading = false;
 		
-		Persistent.self.pointerThing.SetActive(true);;
+		Persistent.self.pointerThing.SetActive(true);
 	}
 	
 	public static void LevelComplete() {

@@ -64,11 +64,7 @@ public class Missile : MonoBehaviour {
 				// step at a 0.02 s step, so it curves in rather than snapping.
 				transform.rotation = Quaternion.Slerp(transform.rotation, toRot, Time.fixedDeltaTime*4f);
 				
-				float dist = new Vector3(
-					transform.position.x-target.transform.position.x,
-					transform.position.y-target.transform.position.y,
-					transform.position.z-target.transform.position.z
-				).magnitude;
+				float dist = (transform.position-target.transform.position).magnitude;
 				
 				if (dist < triggerRadius)	{
 					explode();

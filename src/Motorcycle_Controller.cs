@@ -263,7 +263,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 					// the in-game back screen. The action fires on key release only if the press
 					// was also seen.
 					if(Application.platform != RuntimePlatform.WindowsEditor){
-						Menu_Ingame.showBackScreen(0);
+						Menu_Ingame.showBackScreen(Menu_Ingame.BackScreen_e.level_select);
 					}else{
 						Menu_LevelSelect.show(true);
 					}
@@ -425,7 +425,7 @@ public class Motorcycle_Controller : MonoBehaviour {
 				missileTimer ++;
 				
 				
-string scoreString = string.Empty;
+				string scoreString = string.Empty;
 				
 				// Win and lose checks run every 10 Update frames and only on levels that have
 				// targets. scoreString stays empty on the other frames.

@@ -118,8 +118,7 @@ public class Radar : MonoBehaviour {
 		// Unknown targets are ignored, so calling this twice for the same target does nothing the
 		// second time.
 		if (index > -1)	{
-			GUITexture texyep = texes[index];
-			Destroy(texyep.gameObject);
+			Destroy(texes[index].gameObject);
 			targetList.RemoveAt(index);
 			texes.RemoveAt(index);
 		}
