@@ -11,7 +11,7 @@ public class MeshRadar : MonoBehaviour {
 	/// <summary>
 	/// Must stay index-aligned with texes, so every add or remove has to change both lists.
 	/// </summary>
-	public static System.Collections.Generic.List<GameObject> targetList = new System.Collections.Generic.List<GameObject>();
+	public static List<GameObject> targetList = new List<GameObject>();
 	
 	public Material mat_yellow;
 	public Material mat_green;

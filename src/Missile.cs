@@ -58,8 +58,8 @@ public class Missile : MonoBehaviour {
 				Vector3 tempForce = rigidbody.transform.forward*Time.fixedDeltaTime*500f;
 				rigidbody.AddForce(tempForce);
 				
-				Vector3 playerPos = target.transform.position;
-				Quaternion toRot = Quaternion.LookRotation(playerPos-transform.position, Vector3.up);
+				Vector3 targetPos = target.transform.position;
+				Quaternion toRot = Quaternion.LookRotation(targetPos-transform.position, Vector3.up);
 				// Turns 4 × fixedDeltaTime of the way toward the target each step, e.g. 0.08 per
 				// step at a 0.02 s step, so it curves in rather than snapping.
 				transform.rotation = Quaternion.Slerp(transform.rotation, toRot, Time.fixedDeltaTime*4f);
