@@ -64,7 +64,7 @@ public class Missile : MonoBehaviour {
 				// step at a 0.02 s step, so it curves in rather than snapping.
 				transform.rotation = Quaternion.Slerp(transform.rotation, toRot, Time.fixedDeltaTime*4f);
 				
-				float dist = (transform.position-target.transform.position).magnitude;
+				float dist = (transform.position-targetPos).magnitude;
 				
 				if (dist < triggerRadius)	{
 					explode();
